@@ -690,7 +690,7 @@ namespace PelvaFen
                 {
                     for (int i = 0; i < e.PolygonsIndex.Count; ++i)
                     {
-                        TriangulatedPolygon tp;
+                        TriangulatedPolygon tp = new TriangulatedPolygon();
                         // This recovers the face's corners from the edge order used when the face
                         // was built: edge 1 gives the first two corners, and the second point of
                         // edge 2 gives the third.
