@@ -111,6 +111,7 @@ namespace PelvaFen
         }
         public void CreateISOSurface(int linescount, int selectedvariable, int iterations)
         {
+            ScoOteR.Tetrahardonate();
             ScoOteRColorPalet.SetBound(ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable]);
             palet.OnPaletChanged(ScoOteR.GetVariables[selectedvariable]);
             Contours = new ContourManager(ScoOteR.POINTS, ScoOteR.GetVariables,ScoOteR.CUBES, Engine, ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable], linescount, selectedvariable, iterations);

@@ -753,7 +753,7 @@ namespace PelvaFen
         /// the six sides to a new centroid point. The corner numbering must follow the cube order
         /// set when cubes are built.
         /// </summary>
-        public void Tetrahardonate()
+        public virtual void Tetrahardonate()
         {
             Tetrahardons = new List<TetrahardonatedCube>();
 

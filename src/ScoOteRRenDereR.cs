@@ -343,6 +343,14 @@ namespace PelvaFen
             base.Triangulate();
             SetTriangulatedVertexBuffer();
         }
+        /// <summary>
+        /// The tetrahedron buffer is built from Tetrahardons after the base class fills them.
+        /// </summary>
+        public override void Tetrahardonate()
+        {
+            base.Tetrahardonate();
+            SetTetrahardonatedVertexBuffer();
+        }
         public void Render()
         {
             // The mesh is drawn without a null check, so PrepareForRendering must run before the

@@ -86,5 +86,17 @@ namespace PelvaFen.Tests
                 Assert.DoesNotContain(App.LaterFrame(file), d => d.PrimitiveType == PrimitiveType.LineList);
             });
         }
+
+        [Fact]
+        public void TetrahardonationShowsTheCellsOnceAnISOSurfaceIsMade()
+        {
+            app.WithFile(ContourTests.Grid(), file =>
+            {
+                app.RenderOption("Tetrahardonation", true);
+                app.Contours("ISO surface...", 1, 3);
+                // Three cells of 12 tetrahedra, 4 triangles each.
+                Assert.Contains(App.LaterFrame(file), d => d.PrimitiveCount == 3 * 12 * 4);
+            });
+        }
     }
 }
