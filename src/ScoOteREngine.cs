@@ -57,6 +57,9 @@ namespace PelvaFen
         }
         public void PreRender()
         {
+            // The render option "Smoothness" is read every frame: ticked gives smooth shading,
+            // unticked flat shading.
+            device.RenderState.ShadeMode = (bool)Program.RenderList["Smoothness"] ? ShadeMode.Gouraud : ShadeMode.Flat;
             device.Clear(ClearFlags.Target | ClearFlags.ZBuffer, Color.Black, 1.0f, 0);
             device.BeginScene();
         }

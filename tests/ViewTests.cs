@@ -98,5 +98,19 @@ namespace PelvaFen.Tests
                 Assert.Contains(App.LaterFrame(file), d => d.PrimitiveCount == 3 * 12 * 4);
             });
         }
+
+        [Fact]
+        public void SmoothnessSwitchesBetweenSmoothAndFlatShading()
+        {
+            app.WithFile(App.Sample, file =>
+            {
+                app.RenderOption("Smoothness", true);
+                App.LaterFrame(file);
+                Assert.Equal(ShadeMode.Gouraud, App.DeviceOf(file).RenderState.ShadeMode);
+                app.RenderOption("Smoothness", false);
+                App.LaterFrame(file);
+                Assert.Equal(ShadeMode.Flat, App.DeviceOf(file).RenderState.ShadeMode);
+            });
+        }
     }
 }
