@@ -134,9 +134,8 @@ namespace PelvaFen
         void Render()
         {
             Engine.PreRender();
-                // The mesh is drawn in wireframe every frame, whatever mode ToggleFillMode last
-                // chose. Solid mode is then restored for the contours.
-                Engine.SetFillMode(FillMode.WireFrame);
+                // The mesh is drawn in the fill mode that ToggleFillMode last chose. Solid mode is
+                // then restored for the contours.
                 ScoOteR.Render();
                 Engine.SetFillMode(FillMode.Solid);
                 if (Contours != null) Contours.Render();

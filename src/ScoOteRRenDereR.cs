@@ -42,7 +42,7 @@ namespace PelvaFen
             camera = new FirstPersonCamera();
             Engine.SetLighting(true);
             Engine.SetCulling(Cull.None);
-            CurrentFillMode = FillMode.Solid;
+            CurrentFillMode = FillMode.WireFrame;
         }
         public void SetSpecialLightning()
         {
@@ -354,7 +354,8 @@ namespace PelvaFen
         public void Render()
         {
             // The mesh is drawn without a null check, so PrepareForRendering must run before the
-            // first Render call.
+            // first Render call. The mesh views are drawn in the current fill mode.
+            Engine.SetFillMode(CurrentFillMode);
             if ((bool)Program.RenderList["Mesh"])
             {
                 // Every pass resets the stream source and vertex format, because the three buffers

@@ -48,6 +48,23 @@ namespace PelvaFen.Tests
         }
 
         [Fact]
+        public void WireframeTogglesTheMeshButNotTheContours()
+        {
+            app.WithFile(App.Write(FileTests.Square), file =>
+            {
+                app.Contours("Contour lines...", 1, 3);
+                DrawCall[] frame = App.LaterFrame(file).ToArray();
+                Assert.Equal(FillMode.WireFrame, frame[0].FillMode);
+                Assert.Equal(FillMode.Solid, frame[1].FillMode);
+                app.Click("View", "Wireframe");
+                frame = App.LaterFrame(file).ToArray();
+                Assert.Equal(FillMode.Solid, frame[0].FillMode);
+                app.Click("View", "Wireframe");
+                Assert.Equal(FillMode.WireFrame, App.LaterFrame(file)[0].FillMode);
+            });
+        }
+
+        [Fact]
         public void InvertNormalsFlipsTheMeshNormalsFromTheMenuAndKeyC()
         {
             app.WithFile(App.Sample, file =>
