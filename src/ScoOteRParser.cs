@@ -189,11 +189,11 @@ namespace PelvaFen
                 Points.Add(P);
             }
 
-            for (int n = 0; n < Variables.Count; ++n)
+            // One pass per bound slot, which counts the Z slot even before Z joins Variables.
+            for (int n = 0; n < MaxValue.data.Count; ++n)
             {
                 int i = 0;
-                // With no Z in the file, pass 2 only writes zeros and reads no lines. The
-                // remaining passes still run to Variables.Count.
+                // With no Z in the file, pass 2 only writes zeros and reads no lines.
                 if (n == 2 && Variables.IndexOf("Z") == -1)
                 {
                     for (int k = 0; k < Points.Count; ++k)

@@ -42,9 +42,10 @@ namespace PelvaFen.Tests
             ColourBy(null, "P", v => v.X + v.Y - v.Z, -6, 6);
         }
 
-        void Press(Form1 file, Keys key)
+        [Fact]
+        public void A2DBlockZoneReadsItsLastVariable()
         {
-            app.On(() => typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(file, new object[] { new KeyEventArgs(key) }));
+            ColourBy("VARIABLES = \"X\", \"Y\", \"T\", \"P\"\nZONE I=2, J=2, F=BLOCK\n0 1 0 1\n0 0 1 1\n0 1 2 3\n5 6 7 8\n", "P", v => 5 + v.X + 2 * v.Y, 5, 8);
         }
 
         [Fact]
@@ -62,6 +63,11 @@ namespace PelvaFen.Tests
                 app.Click("View", "Wireframe");
                 Assert.Equal(FillMode.WireFrame, App.LaterFrame(file)[0].FillMode);
             });
+        }
+
+        void Press(Form1 file, Keys key)
+        {
+            app.On(() => typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(file, new object[] { new KeyEventArgs(key) }));
         }
 
         [Fact]
