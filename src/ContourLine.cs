@@ -36,9 +36,8 @@ namespace PelvaFen
             foreach (TriangulatedPolygon f in Parent.Faces)
             {
                
-                // A vertex exactly equal to Value satisfies both edges that meet at it, so the
-                // same point can be added twice; a face that adds three points shifts every later
-                // pair.
+                // Each edge is tested on a half-open range, so a vertex exactly equal to Value
+                // counts for one of its two edges only and a face adds none or two points.
                 if (ValueWithIn(Parent.Points[f.Vertex1Index].Data[Parent.VariableIndex],
                     Parent.Points[f.Vertex2Index].Data[Parent.VariableIndex]))
                     this.GetContourPoint(f.Vertex1Index, f.Vertex2Index
@@ -89,8 +88,9 @@ namespace PelvaFen
 
         private bool ValueWithIn(double Val1,double Val2)
         {
-            // Both inclusive orderings are tested, so the edge direction does not matter.
-            return (Value >= Val1 && Value <= Val2)||(Value>=Val2&&Value<=Val1);
+            // Both orderings are tested, so the edge direction does not matter. The upper end is
+            // excluded.
+            return (Value >= Val1 && Value < Val2)||(Value>=Val2&&Value<Val1);
         }
 
         /// <summary>

@@ -56,6 +56,17 @@ namespace PelvaFen.Tests
         }
 
         [Fact]
+        public void AVertexAtTheLevelGivesEachFaceOneSegment()
+        {
+            // T is 2X, so the centre of the fan lies exactly on level 1: three facelets touch it.
+            app.WithFile(App.Write("VARIABLES = \"X\", \"Y\", \"T\", \"P\"\nZONE I=2, J=2, F=POINT\n0 0 0 0\n1 0 2 0\n0 1 0 0\n1 1 2 0\n"), file =>
+            {
+                app.Contours("Contour lines...", 1, 3);
+                Assert.Equal(3, App.LaterFrame(file)[1].PrimitiveCount);
+            });
+        }
+
+        [Fact]
         public void CancelCreatesNothing()
         {
             app.WithFile(App.Write(FileTests.Square), file =>
