@@ -498,14 +498,14 @@ namespace PelvaFen
                     SetFaceNormals(Faces.Count - 1);
 
                     // Consecutive triangles are paired into one polygon: even-numbered ones start
-                    // a pair, odd ones finish it. With an odd element count, the last triangle has
-                    // a face but no polygon, so Triangulate never emits it.
+                    // a pair, odd ones finish it. With an odd element count, the last triangle
+                    // finishes its own pair, as a polygon whose two faces are the same.
                     if (i % 2 == 0)
                     {
                         Pol = new Polygon();
                         Pol.Face1Index = Faces.Count - 1;
                     }
-                    else
+                    if (i % 2 == 1 || i == E - 1)
                     {
                         Pol.Face2Index = Faces.Count - 1;
                         Polygons.Add(Pol);
@@ -698,6 +698,9 @@ namespace PelvaFen
                         tp.Vertex2Index = Edges[Faces[Polygons[e.PolygonsIndex[i]].Face1Index].Edge1Index].Point2Index;
                         tp.Vertex3Index = Edges[Faces[Polygons[e.PolygonsIndex[i]].Face1Index].Edge2Index].Point2Index;
                         Facelets.Add(tp);
+                        // A lone last triangle is a polygon of one face, emitted once.
+                        if (Polygons[e.PolygonsIndex[i]].Face2Index == Polygons[e.PolygonsIndex[i]].Face1Index)
+                            continue;
                         tp.Vertex1Index = Edges[Faces[Polygons[e.PolygonsIndex[i]].Face2Index].Edge1Index].Point1Index;
                         tp.Vertex2Index = Edges[Faces[Polygons[e.PolygonsIndex[i]].Face2Index].Edge1Index].Point2Index;
                         tp.Vertex3Index = Edges[Faces[Polygons[e.PolygonsIndex[i]].Face2Index].Edge2Index].Point2Index;

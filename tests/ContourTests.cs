@@ -92,6 +92,16 @@ namespace PelvaFen.Tests
             });
         }
 
+        [Fact]
+        public void AnOddLastTriangleIsFlooded()
+        {
+            app.WithFile(App.Write("VARIABLES = \"X\", \"Y\", \"T\", \"P\"\nZONE N=5, E=3, F=FEPOINT, ET=TRIANGLE\n0 0 0 0\n1 0 1 0\n1 1 2 0\n0 1 3 0\n2 1 4 0\n1 2 3\n1 3 4\n2 5 3\n"), file =>
+            {
+                app.Contours("Flood contours...", 1, 3);
+                Assert.Equal(3, App.LaterFrame(file).Last().PrimitiveCount);
+            });
+        }
+
         [Theory]
         [InlineData(0)]
         [InlineData(1)]
