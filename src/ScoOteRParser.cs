@@ -889,25 +889,11 @@ namespace PelvaFen
         }
 
         /// <summary>
-        /// X, Y and Z are updated together, and only when all three pass the test at once, so the
-        /// stored corner is always taken from a single point. Variables from index 3 onward are
-        /// tracked on their own.
+        /// Every variable, X, Y and Z included, is tracked on its own.
         /// </summary>
         private void CheckMaxMin(Point p)
         {
-            if (p.Data[0] >= MaxValue.data[0] && p.Data[1] >= MaxValue.data[1] && p.Data[2] >= MaxValue.data[2])
-            {
-                MaxValue.data[0] = p.Data[0];
-                MaxValue.data[1] = p.Data[1];
-                MaxValue.data[2] = p.Data[2];
-            }
-            if (p.Data[0] <= MinValue.data[0] && p.Data[1] <= MinValue.data[1] && p.Data[2] <= MinValue.data[2])
-            {
-                MinValue.data[0] = p.Data[0];
-                MinValue.data[1] = p.Data[1];
-                MinValue.data[2] = p.Data[2];
-            }
-            for (int i = 3; i < p.Data.Count; ++i)
+            for (int i = 0; i < p.Data.Count; ++i)
             {
                 if (p.Data[i] >= MaxValue.data[i])
                     MaxValue.data[i] = p.Data[i];

@@ -49,6 +49,13 @@ namespace PelvaFen.Tests
         }
 
         [Fact]
+        public void ColourByYCoversTheWholeRangeOfUnstructuredData()
+        {
+            // No single point holds both the largest X and the largest Y.
+            ColourBy("VARIABLES = \"X\", \"Y\", \"T\", \"P\"\nZONE N=3, E=1, F=FEPOINT, ET=TRIANGLE\n0 0 0 0\n2 1 1 0\n1 2 2 0\n1 2 3\n", "Y", v => v.Y, 0, 2);
+        }
+
+        [Fact]
         public void WireframeTogglesTheMeshButNotTheContours()
         {
             app.WithFile(App.Write(FileTests.Square), file =>
