@@ -42,7 +42,7 @@ namespace PelvaFen
             Paramter.Text = variable;
             val1.Text = ScoOteRColorPalet.MIN.ToString("0.0000000");
             // Ticks sit every 13 colour steps; with MIN 0 and STEP 0.5, val2 shows 6.5 and val10
-            // (step 120) shows 60.
+            // (step 119, the maximum) shows 59.5.
             val2.Text = (ScoOteRColorPalet.MIN + 13 * ScoOteRColorPalet.STEP).ToString("0.00000000");
             val3.Text = (ScoOteRColorPalet.MIN + 26 * ScoOteRColorPalet.STEP).ToString("0.00000000");
             val4.Text = (ScoOteRColorPalet.MIN + 39 * ScoOteRColorPalet.STEP).ToString("0.00000000");
@@ -51,7 +51,7 @@ namespace PelvaFen
             val7.Text = (ScoOteRColorPalet.MIN + 78 * ScoOteRColorPalet.STEP).ToString("0.00000000");
             val8.Text = (ScoOteRColorPalet.MIN + 91 * ScoOteRColorPalet.STEP).ToString("0.00000000");
             val9.Text = (ScoOteRColorPalet.MIN + 104 * ScoOteRColorPalet.STEP).ToString("0.00000000");
-            val10.Text = (ScoOteRColorPalet.MIN + 120 * ScoOteRColorPalet.STEP).ToString("0.00000000");
+            val10.Text = (ScoOteRColorPalet.MIN + 119 * ScoOteRColorPalet.STEP).ToString("0.00000000");
             LastVariable = variable;
             pictureBox1.Invalidate();
         }

@@ -44,6 +44,7 @@ namespace PelvaFen.Tests
                 Assert.Equal(5 * 16 * 2 + 4 * 16 * 10, mesh.PrimitiveCount);
                 Assert.Equal("T", app.Label(file, "Paramter"));
                 Assert.Equal(0.0.ToString("0.0000000"), app.Label(file, "val1"));
+                Assert.Equal(12.0.ToString("0.00000000"), app.Label(file, "val10"));
                 Bitmap bar = app.On(() =>
                 {
                     Control box = app.PaletOf(file).Controls["pictureBox1"];

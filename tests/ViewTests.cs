@@ -30,6 +30,7 @@ namespace PelvaFen.Tests
                 app.Click("View", "Colour by", variable);
                 Assert.Equal(variable, app.Label(file, "Paramter"));
                 Assert.Equal(min.ToString("0.0000000"), app.Label(file, "val1"));
+                Assert.Equal(max.ToString("0.00000000"), app.Label(file, "val10"));
                 foreach (CustomVertex.PositionNormalColored v in App.Vertices(App.LaterFrame(file).Single()))
                     Assert.Equal(ScoOteRColorPalet.GetColor(value(v)), v.Color);
             });
