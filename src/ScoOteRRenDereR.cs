@@ -46,9 +46,8 @@ namespace PelvaFen
         }
         public void SetSpecialLightning()
         {
-            // The third component of each vector reads index 0 again, not index 2. So the light's
-            // Z value comes from the X extent of the data bounds.
-            Engine.SetUpLights(LightType.Point, new Vector3((float)MaxValue.data[0], (float)MaxValue.data[1], (float)MaxValue.data[0]), new Vector3((float)MinValue.data[0], (float)MinValue.data[1], (float)MinValue.data[0]));
+            // The lights sit at the two corners of the data bounds.
+            Engine.SetUpLights(LightType.Point, new Vector3((float)MaxValue.data[0], (float)MaxValue.data[1], (float)MaxValue.data[2]), new Vector3((float)MinValue.data[0], (float)MinValue.data[1], (float)MinValue.data[2]));
         }
         public void ToggleFillMode()
         {

@@ -98,6 +98,17 @@ namespace PelvaFen.Tests
         }
 
         [Fact]
+        public void OpeningAFilePlacesTheLightsAtTheCornersOfItsBounds()
+        {
+            // The grid runs from X 0 to 3, Y 0 to 1 and Z 0 to 1, which the loader stores negated.
+            app.WithFile(ContourTests.Grid(), file =>
+            {
+                Assert.Equal(new Microsoft.DirectX.Vector3(3, 1, 0), App.DeviceOf(file).Lights[0].Position);
+                Assert.Equal(new Microsoft.DirectX.Vector3(0, 0, -1), App.DeviceOf(file).Lights[1].Position);
+            });
+        }
+
+        [Fact]
         public void ClosingAFileWindowStopsItsRenderingAndClosesItsPalette()
         {
             Form1 file = app.Open(App.Sample);
