@@ -117,8 +117,11 @@ namespace PelvaFen
                     mean += Points[v].Data[VariableIndex] / 3;
                 double band = min;
                 for (int k = 1; k <= linescount; k++)
-                    if (Level(max, min, linescount, k) <= mean)
-                        band = Level(max, min, linescount, k);
+                {
+                    double level = Level(max, min, linescount, k);
+                    if (level <= mean)
+                        band = level;
+                }
                 f.Color = ScoOteRColorPalet.GetColor(band);
                 Faces[i] = f;
                 for (int j = 0; j < 3; j++)

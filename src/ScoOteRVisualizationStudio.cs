@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace PelvaFen
@@ -211,9 +212,10 @@ namespace PelvaFen
             colourByToolStripMenuItem.DropDownItems.Clear();
             if (ActiveFile == null)
                 return;
-            for (int i = 0; i < ActiveFile.GetVariables().Count; i++)
+            List<string> variables = ActiveFile.GetVariables();
+            for (int i = 0; i < variables.Count; i++)
             {
-                ToolStripMenuItem item = new ToolStripMenuItem(ActiveFile.GetVariables()[i]);
+                ToolStripMenuItem item = new ToolStripMenuItem(variables[i]);
                 item.Tag = i;
                 item.Click += new System.EventHandler(this.colourByItem_Click);
                 colourByToolStripMenuItem.DropDownItems.Add(item);
