@@ -50,10 +50,9 @@ namespace  PelvaFen
 		private void button1_Click(object sender,System.EventArgs e)
 		{
             SelectedIndex=comboBox1.SelectedIndex;
-            // Text that is not a whole number throws here and the fields keep their previous
-            // values.
-            ContoursCount=int.Parse(textBox1.Text);
-            Iterations=int.Parse(textBox2.Text);
+            // Text that is not a whole number makes no choice, as Cancel does.
+            if (!int.TryParse(textBox1.Text, out ContoursCount) || !int.TryParse(textBox2.Text, out Iterations))
+                SelectedIndex=-1;
         }
 
 		private void button2_Click(object sender,System.EventArgs e)

@@ -67,12 +67,21 @@ namespace PelvaFen.Tests
         }
 
         [Fact]
-        public void CancelCreatesNothing()
+        public void CancelOrAnEntryThatIsNotANumberCreatesNothing()
         {
             app.WithFile(App.Write(FileTests.Square), file =>
             {
                 foreach (string tool in new[] { "Contour lines...", "Flood contours...", "ISO surface..." })
+                {
                     app.Answer<ISOsurfaceOption>(dialog => ((Button)dialog.Controls["button2"]).PerformClick(), "Tools", tool);
+                    foreach (string[] entries in new[] { new[] { "two", "1" }, new[] { "2", "" } })
+                        app.Answer<ISOsurfaceOption>(dialog =>
+                        {
+                            dialog.Controls["textBox1"].Text = entries[0];
+                            dialog.Controls["textBox2"].Text = entries[1];
+                            ((Button)dialog.Controls["button1"]).PerformClick();
+                        }, "Tools", tool);
+                }
                 Assert.Single(App.LaterFrame(file));
             });
         }
