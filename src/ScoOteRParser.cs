@@ -183,6 +183,8 @@ namespace PelvaFen
         /// </summary>
         private void ReadBlock(int PointsNum)
         {
+            // The zone's points follow those of earlier zones, from Init on.
+            int Init = Points.Count;
             for (int i = 0; i < PointsNum; ++i)
             {
                 Point P = new Point(13);
@@ -196,7 +198,7 @@ namespace PelvaFen
                 // With no Z in the file, pass 2 only writes zeros and reads no lines.
                 if (n == 2 && Variables.IndexOf("Z") == -1)
                 {
-                    for (int k = 0; k < Points.Count; ++k)
+                    for (int k = Init; k < Points.Count; ++k)
                         Points[k].Data.Add(0);
                     continue;
                 }
@@ -213,9 +215,9 @@ namespace PelvaFen
                             continue;
                         if (n == 2 && Variables.IndexOf("Z") != -1)
                             //this is valid only if 'Z' is the third variable (which might not be the case)
-                            Points[i].Data.Add(double.Parse(t) * -1);
+                            Points[Init + i].Data.Add(double.Parse(t) * -1);
                         else
-                            Points[i].Data.Add(double.Parse(t));
+                            Points[Init + i].Data.Add(double.Parse(t));
                         i++;
                     }
                 }

@@ -79,6 +79,8 @@ namespace PelvaFen.Tests
         [InlineData(Square, 2, "0,0,0 0,1,0 1,0,0 1,1,0", "0,0,0 1,1,0")]
         [InlineData("VARIABLES = \"X\", \"Y\", \"Z\", \"T\"\nZONE I=2, J=2, K=2, F=BLOCK\n0 1 0 1 0 1 0 1\n0 0 1 1\n0 0 1 1\n0 0 0 0 1 1 1 1\n0 1 2 3 4 5 6 7\n",
             14, "0,0,-1 0,0,0 0,1,-1 0,1,0 1,0,-1 1,0,0 1,1,-1 1,1,0", "0,0,-1 1,1,0")]
+        [InlineData("VARIABLES = \"X\", \"Y\", \"T\", \"P\"\nZONE I=2, J=2, F=BLOCK\n0 1 0 1\n0 0 1 1\n0 1 2 3\n0 0 0 0\nZONE I=2, J=2, F=BLOCK\n2 3 2 3\n0 0 1 1\n0 1 2 3\n0 0 0 0\n",
+            4, "0,0,0 0,1,0 1,0,0 1,1,0 2,0,0 2,1,0 3,0,0 3,1,0", "0,0,0 3,1,0")]
         [InlineData("VARIABLES = \"X\", \"Y\", \"T\", \"P\"\nZONE N=4, E=2, F=FEPOINT, ET=TRIANGLE\n0 0 0 0\n2 1 1 0\n1 2 2 0\n1 1 3 0\n1 2 4\n2 3 4\n",
             2, "0,0,0 1,1,0 1,2,0 2,1,0", "0,0,0 2,2,0")]
         [InlineData("VARIABLES = \"X\", \"Y\", \"Z\", \"T\"\nZONE N=4, E=1, F=FEBLOCK, ET=QUADRILATERAL\n0 1 1 0\n0 0 1 1\n2 2 2 2\n1 2 3 4\n1 2 3 4\n",
