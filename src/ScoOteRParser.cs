@@ -43,7 +43,7 @@ namespace PelvaFen
         /// </summary>
         public bool Load(string FileName)
         {
-            stream = new FileStream(FileName, FileMode.Open);
+            stream = new FileStream(FileName, FileMode.Open, FileAccess.Read);
             streamReader = new StreamReader(stream);
 
             string s = ReadLine();

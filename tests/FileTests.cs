@@ -36,6 +36,8 @@ namespace PelvaFen.Tests
         [Fact]
         public void OpeningTheSampleDrawsItsMeshAndShowsThePalette()
         {
+            // Another reader holds the file and lets others only read it.
+            using (new System.IO.FileStream(App.Sample, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
             app.WithFile(App.Sample, file =>
             {
                 DrawCall mesh = App.LaterFrame(file).Single();
