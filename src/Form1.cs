@@ -65,8 +65,14 @@ namespace PelvaFen
         }
         public void OpenFile(string FileName)
         {
-            // A new renderer is created for each file, replacing the previous one. An earlier
-            // render thread keeps running and reads the field through the form.
+            // A new renderer is created for each file, replacing the previous one. The render
+            // thread of an earlier file is stopped first, and its contours are dropped.
+            if (temp != null)
+            {
+                temp.Abort();
+                temp.Join();
+            }
+            Contours = null;
             ScoOteR = new ScoOteRRenDereR(Engine);
             if (ScoOteR.Load(FileName))
             {
@@ -117,7 +123,7 @@ namespace PelvaFen
             Contours = new ContourManager(ScoOteR.POINTS, ScoOteR.GetVariables,ScoOteR.CUBES, Engine, ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable], linescount, selectedvariable, iterations);
         }
         /// <summary>
-        /// This loop runs until the thread is aborted when the form closes.
+        /// This loop runs until the thread is aborted when the form closes or opens another file.
         /// </summary>
         void MainLoop()
         {

@@ -117,7 +117,10 @@ namespace PelvaFen.Tests
         {
             Form1 file = app.Open(App.Sample);
             Palet palet = app.PaletOf(file);
-            App.LaterFrame(file);
+            app.Contours("Contour lines...", 2, 3);
+            // A file opened into the same window replaces the first, its render loop and contours.
+            app.On(() => file.OpenFile(App.Write(Square)));
+            Assert.Equal(2, App.LaterFrame(file).Single().PrimitiveCount);
             app.Close(file);
             Assert.DoesNotContain(palet, app.On(() => Application.OpenForms.Cast<Form>().ToList()));
             Device device = App.DeviceOf(file);
