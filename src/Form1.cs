@@ -83,24 +83,25 @@ namespace PelvaFen
                 palet.OnPaletChanged(ScoOteR.GetVariables[3]);
                 ScoOteR.PrepareForRendering();
                 // The render loop runs on its own thread from here on. The other form methods run
-                // on the UI thread and touch the same renderer and buffers without locking.
+                // on the UI thread and change the same renderer and buffers while holding the lock
+                // on Engine, which each frame holds while it draws.
                 temp = new System.Threading.Thread(new System.Threading.ThreadStart(MainLoop));
                 temp.Start();
             }
         }
         public void InvNormals()
         {
-            ScoOteR.InvertNormals();
+            lock (Engine) ScoOteR.InvertNormals();
         }
         public void ToggleWireFrame()
         {
-            ScoOteR.ToggleFillMode();
+            lock (Engine) ScoOteR.ToggleFillMode();
         }
         public void SetColorVariable(int i)
         {
             ScoOteRColorPalet.SetBound(ScoOteR.MaxValue.data[i], ScoOteR.MinValue.data[i]);
             palet.OnPaletChanged(ScoOteR.GetVariables[i]);
-            ScoOteR.SetSelectedVariable = i;
+            lock (Engine) ScoOteR.SetSelectedVariable = i;
         }
         public List<string> GetVariables()
         {
@@ -108,19 +109,25 @@ namespace PelvaFen
         }
         public void CreateContours(int linescount, int selectedvariable, bool flood)
         {
-            Flood = flood;
-            // Triangulate must run before the ContourManager is built, because it reads FACELETS.
-            ScoOteR.Triangulate();
-            ScoOteRColorPalet.SetBound(ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable]);
-            palet.OnPaletChanged(ScoOteR.GetVariables[selectedvariable]);
-            Contours = new ContourManager(ScoOteR.POINTS, ScoOteR.FACELETS, ScoOteR.GetVariables, Engine, ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable], linescount, selectedvariable, Flood);
+            lock (Engine)
+            {
+                Flood = flood;
+                // Triangulate must run before the ContourManager is built, because it reads FACELETS.
+                ScoOteR.Triangulate();
+                ScoOteRColorPalet.SetBound(ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable]);
+                palet.OnPaletChanged(ScoOteR.GetVariables[selectedvariable]);
+                Contours = new ContourManager(ScoOteR.POINTS, ScoOteR.FACELETS, ScoOteR.GetVariables, Engine, ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable], linescount, selectedvariable, Flood);
+            }
         }
         public void CreateISOSurface(int linescount, int selectedvariable, int iterations)
         {
-            ScoOteR.Tetrahardonate();
-            ScoOteRColorPalet.SetBound(ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable]);
-            palet.OnPaletChanged(ScoOteR.GetVariables[selectedvariable]);
-            Contours = new ContourManager(ScoOteR.POINTS, ScoOteR.GetVariables,ScoOteR.CUBES, Engine, ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable], linescount, selectedvariable, iterations);
+            lock (Engine)
+            {
+                ScoOteR.Tetrahardonate();
+                ScoOteRColorPalet.SetBound(ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable]);
+                palet.OnPaletChanged(ScoOteR.GetVariables[selectedvariable]);
+                Contours = new ContourManager(ScoOteR.POINTS, ScoOteR.GetVariables,ScoOteR.CUBES, Engine, ScoOteR.MaxValue.data[selectedvariable], ScoOteR.MinValue.data[selectedvariable], linescount, selectedvariable, iterations);
+            }
         }
         /// <summary>
         /// This loop runs until the thread is aborted when the form closes or opens another file.
@@ -139,12 +146,17 @@ namespace PelvaFen
         }
         void Render()
         {
-            Engine.PreRender();
+            // The frame is drawn under the lock; Present follows outside it, so that the form
+            // methods can take the lock between frames.
+            lock (Engine)
+            {
+                Engine.PreRender();
                 // The mesh is drawn in the fill mode that ToggleFillMode last chose. Solid mode is
                 // then restored for the contours.
                 ScoOteR.Render();
                 Engine.SetFillMode(FillMode.Solid);
                 if (Contours != null) Contours.Render();
+            }
             Engine.PostRender();
         }
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
@@ -157,7 +169,7 @@ namespace PelvaFen
         private void Form1_KeyDown(object sender, KeyEventArgs e)
         {
             // Keys are ignored until a file has been opened.
-            if (ScoOteR != null) ScoOteR.ReadKeyBoardInput(e.KeyCode);
+            if (ScoOteR != null) lock (Engine) ScoOteR.ReadKeyBoardInput(e.KeyCode);
         }
     }
 }
