@@ -66,6 +66,7 @@ namespace PelvaFen
                 Rectangle temp = new Rectangle(0, h * i, pictureBox1.Width, h);
                 SolidBrush brush = new SolidBrush(Color.FromArgb(ScoOteRColorPalet.GetColor(ScoOteRColorPalet.MIN + ScoOteRColorPalet.STEP * i)));
                 e.Graphics.FillRectangle(brush, temp);
+                brush.Dispose();
             }
         }
         protected override void Dispose(bool disposing)

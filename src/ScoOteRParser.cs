@@ -86,6 +86,7 @@ namespace PelvaFen
             }
             else
             {
+                streamReader.Close();
                 MessageBox.Show("Error Loading File\n The file might be corrupted or in the wrong format");
                 return false;
             }
