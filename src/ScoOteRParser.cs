@@ -48,7 +48,7 @@ namespace PelvaFen
 
             string s = ReadLine();
             // The title may also be given as a bare quoted string with no TITLE keyword.
-            if (s.Substring(0, 5) == "TITLE" || s[0] == '\"')
+            if (s != null && (s.StartsWith("TITLE") || s[0] == '\"'))
             {
                 // The title is taken from inside the first pair of quotes. When there are no
                 // quotes, the whole line is kept.
@@ -60,7 +60,7 @@ namespace PelvaFen
                 s = ReadLine();
             }
 
-            if (s.Substring(0, 9) == "VARIABLES")
+            if (s != null && s.StartsWith("VARIABLES"))
             {
                 s = s.Replace(" ", "");
                 // Names sit at the odd positions after splitting on quotes. VARIABLES="X","Y","P"

@@ -59,10 +59,13 @@ namespace PelvaFen.Tests
             });
         }
 
-        [Fact]
-        public void AFileWithoutVariablesShowsTheErrorAndKeepsNoWindow()
+        [Theory]
+        [InlineData("TITLE = \"No variables\"\nZONE I=2, J=2, F=POINT\n0 0 0 0\n")]
+        [InlineData("X\n")]
+        [InlineData("")]
+        public void AFileWithoutVariablesShowsTheErrorAndKeepsNoWindow(string content)
         {
-            string path = App.Write("TITLE = \"No variables\"\nZONE I=2, J=2, F=POINT\n0 0 0 0\n");
+            string path = App.Write(content);
             System.IAsyncResult open = app.Studio.BeginInvoke((System.Action)(() => app.Studio.OpenFile(path)));
             Form message = null;
             App.Wait(() => (message = app.On(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal))) != null);
