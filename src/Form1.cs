@@ -17,7 +17,7 @@ namespace PelvaFen
         ScoOteRRenDereR ScoOteR;
         ScoOteREngine Engine;
         ContourManager Contours;
-        System.Threading.Thread temp;
+        System.Threading.Thread RenderThread;
         Palet palet;
         bool Flood;
         protected override void Dispose(bool disposing)
@@ -67,10 +67,10 @@ namespace PelvaFen
         {
             // A new renderer is created for each file, replacing the previous one. The render
             // thread of an earlier file is stopped first, and its contours are dropped.
-            if (temp != null)
+            if (RenderThread != null)
             {
-                temp.Abort();
-                temp.Join();
+                RenderThread.Abort();
+                RenderThread.Join();
             }
             Contours = null;
             ScoOteR = new ScoOteRRenDereR(Engine);
@@ -85,8 +85,8 @@ namespace PelvaFen
                 // The render loop runs on its own thread from here on. The other form methods run
                 // on the UI thread and change the same renderer and buffers while holding the lock
                 // on Engine, which each frame holds while it draws.
-                temp = new System.Threading.Thread(new System.Threading.ThreadStart(MainLoop));
-                temp.Start();
+                RenderThread = new System.Threading.Thread(new System.Threading.ThreadStart(MainLoop));
+                RenderThread.Start();
             }
         }
         public void InvNormals()
@@ -163,7 +163,7 @@ namespace PelvaFen
         {
             // Aborting the thread stops the endless render loop. Without this, the loop would keep
             // the process alive after the window closes.
-            if (temp != null) temp.Abort();
+            if (RenderThread != null) RenderThread.Abort();
             palet.Close();
         }
         private void Form1_KeyDown(object sender, KeyEventArgs e)
