@@ -15,33 +15,33 @@ namespace PelvaFen
 
         public override bool CreateSurface()
         {
-            uint EdgeEmt;
+            uint CaseIndex;
             int p1,p2,p3;
             foreach (MarchedCube c in Parent.Cubes)
             {
                 // Bit n is set when vertex n+1 lies below Value, giving a case index from 0 to
                 // 255.
-                EdgeEmt = 0;
-                if (Parent.Points[c.Vertex1].Data[Parent.VariableIndex] < Value) EdgeEmt |= 1;
-                if (Parent.Points[c.Vertex2].Data[Parent.VariableIndex] < Value) EdgeEmt |= 2;
-                if (Parent.Points[c.Vertex3].Data[Parent.VariableIndex] < Value) EdgeEmt |= 4;
-                if (Parent.Points[c.Vertex4].Data[Parent.VariableIndex] < Value) EdgeEmt |= 8;
-                if (Parent.Points[c.Vertex5].Data[Parent.VariableIndex] < Value) EdgeEmt |= 16;
-                if (Parent.Points[c.Vertex6].Data[Parent.VariableIndex] < Value) EdgeEmt |= 32;
-                if (Parent.Points[c.Vertex7].Data[Parent.VariableIndex] < Value) EdgeEmt |= 64;
-                if (Parent.Points[c.Vertex8].Data[Parent.VariableIndex] < Value) EdgeEmt |= 128;
+                CaseIndex = 0;
+                if (Parent.Points[c.Vertex1].Data[Parent.VariableIndex] < Value) CaseIndex |= 1;
+                if (Parent.Points[c.Vertex2].Data[Parent.VariableIndex] < Value) CaseIndex |= 2;
+                if (Parent.Points[c.Vertex3].Data[Parent.VariableIndex] < Value) CaseIndex |= 4;
+                if (Parent.Points[c.Vertex4].Data[Parent.VariableIndex] < Value) CaseIndex |= 8;
+                if (Parent.Points[c.Vertex5].Data[Parent.VariableIndex] < Value) CaseIndex |= 16;
+                if (Parent.Points[c.Vertex6].Data[Parent.VariableIndex] < Value) CaseIndex |= 32;
+                if (Parent.Points[c.Vertex7].Data[Parent.VariableIndex] < Value) CaseIndex |= 64;
+                if (Parent.Points[c.Vertex8].Data[Parent.VariableIndex] < Value) CaseIndex |= 128;
 
             
                 // A zero edge mask means all corners lie on one side, so the cube adds nothing.
-                if (Parent.EdgeTable[EdgeEmt] != 0)
+                if (Parent.EdgeTable[CaseIndex] != 0)
                 {
                     // The TriTable row lists edge numbers in threes and ends with -1; each three
                     // is one triangle.
-                    for (int z=0;Parent.TriTable[EdgeEmt, z] != -1; z+=3)
+                    for (int z=0;Parent.TriTable[CaseIndex, z] != -1; z+=3)
                     {
-                        p1=CreatePoint(Parent.TriTable[EdgeEmt, z], Value, c);
-                        p2 = CreatePoint(Parent.TriTable[EdgeEmt, z+1], Value, c);
-                        p3 = CreatePoint(Parent.TriTable[EdgeEmt, z+2], Value, c);
+                        p1=CreatePoint(Parent.TriTable[CaseIndex, z], Value, c);
+                        p2 = CreatePoint(Parent.TriTable[CaseIndex, z+1], Value, c);
+                        p3 = CreatePoint(Parent.TriTable[CaseIndex, z+2], Value, c);
                         CreateFaceNormals(p1,p2,p3);
                     }
                 }
