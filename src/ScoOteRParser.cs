@@ -108,12 +108,12 @@ namespace PelvaFen
                 // header.
                 if (Temp[1].Substring(0, 5) == "POINT")
                 {
-                    if (!ReadUnstructuredZone(ZoneHeader, type.Point))
+                    if (!ReadStructuredZone(ZoneHeader, type.Point))
                         return false;
                 }
                 else if (Temp[1].Substring(0, 5) == "BLOCK")
                 {
-                    if (!ReadUnstructuredZone(ZoneHeader, type.Block))
+                    if (!ReadStructuredZone(ZoneHeader, type.Block))
                         return false;
                 }
                 else if (Temp[1].Substring(0, 7) == "FEPOINT")
@@ -231,7 +231,7 @@ namespace PelvaFen
             }
         }
 
-        private bool ReadUnstructuredZone(string ZoneHeader, type Type)
+        private bool ReadStructuredZone(string ZoneHeader, type Type)
         {
             int I = 0, J = 0, K = 0, Init = Points.Count;
             Element E = new Element(13);
