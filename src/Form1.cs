@@ -76,7 +76,7 @@ namespace PelvaFen
             ScoOteR = new ScoOteRRenDereR(Engine);
             if (ScoOteR.Load(FileName))
             {
-                ScoOteR.SetSpecialLightning();
+                ScoOteR.SetSpecialLighting();
                 // Column 3 is used as the first colouring variable, so loaded data needs at least
                 // four variables.
                 ScoOteRColorPalet.SetBound(ScoOteR.MaxValue.data[3], ScoOteR.MinValue.data[3]);

@@ -766,7 +766,7 @@ namespace PelvaFen
             for (int i = 0; i < Cubes.Count; ++i)
             {
                 Point p = new Point(13);
-                int[] indices = GetCubeIndicies(i);
+                int[] indices = GetCubeIndices(i);
                 for (int j = 0; j < Variables.Count; j++)
                 {
                     // The centroid averages every variable over the eight corners. Its normal is
@@ -938,7 +938,7 @@ namespace PelvaFen
             return indices;
         }
 
-        private int[] GetCubeIndicies(int CubeIndex)
+        private int[] GetCubeIndices(int CubeIndex)
         {
             int[] indices = new int[8];
             indices[0] = Cubes[CubeIndex].Vertex1;

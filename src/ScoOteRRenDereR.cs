@@ -17,7 +17,7 @@ namespace PelvaFen
         /// its buffer, at three vertices per triangle.
         /// </summary>
         private int MeshTriangleCount = 0;
-        private int TriagulationTriangleCount = 0;
+        private int TriangulationTriangleCount = 0;
         private int TetrahardonationTriangleCount = 0;
         ScoOteREngine Engine;
         VertexBuffer MeshVB;
@@ -44,7 +44,7 @@ namespace PelvaFen
             Engine.SetCulling(Cull.None);
             CurrentFillMode = FillMode.WireFrame;
         }
-        public void SetSpecialLightning()
+        public void SetSpecialLighting()
         {
             // The lights sit at the two corners of the data bounds.
             Engine.SetUpLights(LightType.Point, new Vector3((float)MaxValue.data[0], (float)MaxValue.data[1], (float)MaxValue.data[2]), new Vector3((float)MinValue.data[0], (float)MinValue.data[1], (float)MinValue.data[2]));
@@ -179,7 +179,7 @@ namespace PelvaFen
         {
             TriangulationVB = new VertexBuffer(typeof(CustomVertex.PositionNormalColored), Facelets.Count * 3, Engine.CurrentDevice, Usage.WriteOnly, CustomVertex.PositionNormalColored.Format, Pool.Managed);
             verts = new CustomVertex.PositionNormalColored[Facelets.Count * 3];
-            TriagulationTriangleCount = Facelets.Count;
+            TriangulationTriangleCount = Facelets.Count;
             int counter = 0;
             for (int i = 0; i < Facelets.Count; i++)
             {
@@ -367,7 +367,7 @@ namespace PelvaFen
             {
                 Engine.CurrentDevice.SetStreamSource(0, TriangulationVB, 0);
                 Engine.CurrentDevice.VertexFormat = CustomVertex.PositionNormalColored.Format;
-                Engine.CurrentDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, TriagulationTriangleCount);
+                Engine.CurrentDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, TriangulationTriangleCount);
             }
             if ((bool)Program.RenderList["Tetrahardonation"] && TetrahardonationVB != null)
             {
