@@ -66,7 +66,7 @@ namespace PelvaFen
             double t = 0.0;
             // Equal values at both ends leave t at 0, so the point sits on the first vertex.
             if (diff != 0.0)
-                t = 1.0 * (1.0 * Value - Parent.Points[Vertex1].Data[Parent.VariableIndex]) / diff;
+                t = (Value - Parent.Points[Vertex1].Data[Parent.VariableIndex]) / diff;
             // Only the three coordinates are added to Data, so only indices 0 to 2 are valid on
             // these points.
             Point p = new Point(13);
@@ -111,9 +111,9 @@ namespace PelvaFen
                 Verts[i].X = (float)points[i].Data[0];
                 Verts[i].Y = (float)points[i].Data[1];
                 Verts[i].Z = (float)points[i].Data[2];
-                Verts[i].Nx = (float)points[i].NormalX;
-                Verts[i].Ny = (float)points[i].NormalY;
-                Verts[i].Nz = (float)points[i].NormalZ;
+                Verts[i].Nx = points[i].NormalX;
+                Verts[i].Ny = points[i].NormalY;
+                Verts[i].Nz = points[i].NormalZ;
                 Verts[i].Color = Color;
             }
             VB.SetData(Verts, 0, LockFlags.None);

@@ -55,9 +55,9 @@ namespace PelvaFen
                 Verts[i].X = (float)points[i].Data[0];
                 Verts[i].Y = (float)points[i].Data[1];
                 Verts[i].Z = (float)points[i].Data[2];
-                Verts[i].Nx = (float)points[i].NormalX;
-                Verts[i].Ny = (float)points[i].NormalY;
-                Verts[i].Nz = (float)points[i].NormalZ;
+                Verts[i].Nx = points[i].NormalX;
+                Verts[i].Ny = points[i].NormalY;
+                Verts[i].Nz = points[i].NormalZ;
                 Verts[i].Color =Color;
             }
             VB.SetData(Verts, 0, LockFlags.None);

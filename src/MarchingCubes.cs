@@ -62,7 +62,7 @@ namespace PelvaFen
            double diff = Parent.Points[Verts[1]].Data[Parent.VariableIndex] - Parent.Points[Verts[0]].Data[Parent.VariableIndex];
            double t = 0.0;
            if (diff != 0.0)
-               t = 1.0 * (1.0 * Value - Parent.Points[Verts[0]].Data[Parent.VariableIndex]) / diff;
+               t = (Value - Parent.Points[Verts[0]].Data[Parent.VariableIndex]) / diff;
            Point p=new Point(13);
 
            double diffX = Parent.Points[Verts[1]].Data[0] - Parent.Points[Verts[0]].Data[0];

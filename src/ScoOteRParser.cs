@@ -724,7 +724,7 @@ namespace PelvaFen
                     {
                         // Every variable is averaged over the four corners, so values at the
                         // centre blend smoothly. For example, corner values 1, 2, 3 and 6 give 3.
-                        p.Data.Add((double)(Points[indices[0]].Data[j] + Points[indices[1]].Data[j] + Points[indices[2]].Data[j] + Points[indices[3]].Data[j]) / 4);
+                        p.Data.Add((Points[indices[0]].Data[j] + Points[indices[1]].Data[j] + Points[indices[2]].Data[j] + Points[indices[3]].Data[j]) / 4);
                     }
                     // get normals of one point since it'll be the same for centroid
                     p.NormalX = Points[indices[0]].NormalX;
