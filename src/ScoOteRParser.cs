@@ -872,9 +872,8 @@ namespace PelvaFen
             while (blankLine)
             {
                 blankLine = false;
-                // Lines that are empty or that ReadLine returns empty are skipped here. A null
-                // line ends the loop.
-                while (s == "" || s == string.Empty)
+                // Empty lines are skipped here. A null line ends the loop.
+                while (s == "")
                     s = streamReader.ReadLine();
                 //remove spaces at the begining
                 while (s != null && s[0] == ' ')
