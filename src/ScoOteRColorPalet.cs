@@ -64,12 +64,12 @@ namespace PelvaFen
             }
         }
 
-        public static void SetBound(double Max, double MiN)
+        public static void SetBound(double max, double min)
         {
-            // Dividing by 119 maps Max to index 0 and MiN to index 119, because GetColor reverses
+            // Dividing by 119 maps max to index 0 and min to index 119, because GetColor reverses
             // the order.
-            Step = (Max - MiN) / 119;
-            Min = MiN;            
+            Step = (max - min) / 119;
+            Min = min;            
         }
 
         public static int GetColor(double Value)
