@@ -224,10 +224,10 @@ namespace PelvaFen
                 }
             }
 
-            // Bounds are checked only after every variable is present on every point.
-            foreach (Point p in Points)
+            // Bounds are checked only after every variable is present on every point of the zone.
+            for (int k = Init; k < Points.Count; ++k)
             {
-                CheckMaxMin(p);
+                CheckMaxMin(Points[k]);
             }
         }
 
